@@ -1,0 +1,40 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "AI/WaitState")]
+public class WaitState : State
+{
+    public FuckupState fuckupState;
+    public float fuckupChance;
+    public int minWait;
+    public int maxWait;
+    /// <summary>
+    /// waitTime is kept on the shared asset, so AIs using the same WaitState overwrite each other's
+    /// wait time.
+    /// </summary>
+    int waitTime;
+
+    public override void StateSetup(AiFsm ai)
+    {
+        // The upper bound is exclusive: minWait 2 and maxWait 5 give 2, 3 or 4 seconds. minWait
+        // must not be greater than maxWait.
+        waitTime = new System.Random().Next(minWait, maxWait);
+    }
+
+    public override State GetNextState(AiFsm ai)
+    {
+        if (ai.defaultChaseState != null && ai.CanSeePlayer())
+        {
+            return ai.defaultChaseState;
+        }
+
+        if (ai.timeInState > waitTime)
+        {
+            // fuckupChance is a probability from 0 to 1. 0 never sabotages and 1 always does.
+            return Random.value < fuckupChance ? (State)fuckupState : ai.defaultWalkingState;
+        }
+        else
+        {
+            return this;
+        }
+    }
+}
