@@ -11,6 +11,7 @@ public class ChaseState : State
 
     public override void StateSetup(AiFsm ai)
     {
+        ai.agent.isStopped = false;
         ai.SetBaseSpeed(speed);
         ai.agent.SetDestination(ai.player.transform.position);
     }

@@ -11,13 +11,13 @@ public class DishesInteractable : Interactable
 
     protected override void OnInteractBegin(PlayerController player)
     {
-        // With no dishes, the interaction is cancelled at once, but the sound still starts and is
-        // stopped by OnInteractCancel.
+        // With no dishes, the interaction is cancelled at once; the sound starts first, so
+        // OnInteractCancel stops it.
+        GetComponent<AudioSource>().Play();
         if (fuckupable.dishCount == 0)
         {
             CancelInteraction();
         }
-        GetComponent<AudioSource>().Play();
     }
 
     protected override void OnInteractCancel(PlayerController player)

@@ -45,6 +45,7 @@ public abstract class Interactable : MonoBehaviour {
         // not consumed here.
         if (interacting && interactionDuration <= 0)
         {
+            interacting = false;
             OnInteractEnd(player);
             successCallback();
         }

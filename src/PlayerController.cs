@@ -76,21 +76,21 @@ public class PlayerController : MonoBehaviour, IHasSpeed
         // Each character's own material is removed from the list, so housemates later drawn from
         // it never look like the player. Removing shifts later indices, but only one case runs. An
         // unknown value leaves the list whole.
-        switch (PlayerPrefs.GetString("character", "kai"))
+        switch (PlayerPrefs.GetString("character", "daniel"))
         {
-            case "toni":
+            case "jann":
                 matAdapt.material = materials[2];
                 materials.RemoveAt(2);
                 break;
-            case "kai":
+            case "daniel":
                 matAdapt.material = materials[3];
                 materials.RemoveAt(3);
                 break;
-            case "lou":
+            case "simon":
                 matAdapt.material = materials[4];
                 materials.RemoveAt(4);
                 break;
-            case "mika":
+            case "sina":
                 matAdapt.material = materials[5];
                 materials.RemoveAt(5);
                 break;

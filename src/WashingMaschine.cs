@@ -48,10 +48,9 @@ public class WashingMaschine : Interactable
     }
 
     /// <summary>
-    /// This has no parameters, so it does not override the IsDoable(PlayerController) that the
-    /// player calls.
+    /// The machine takes no other basket while it washes.
     /// </summary>
-    public bool IsDoable()
+    public override bool IsDoable(PlayerController player)
     {
         return -1 == washingSince;
     }
