@@ -26,6 +26,7 @@ public class AiFsm : MonoBehaviour, IHasSpeed
     [HideInInspector] public Transform fuckupables;
     [HideInInspector] public NavMeshAgent agent;
     [HideInInspector] public float timeInState;
+    [HideInInspector] public int waitTime;
     [HideInInspector] public GameObject player;
     [HideInInspector] public Vector3 lastKnownPosition;
     [HideInInspector] public float lastKnownRotation;

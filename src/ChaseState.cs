@@ -50,8 +50,10 @@ public class ChaseState : State
             ai.agent.SetDestination(ai.lastKnownPosition);
         }
 
-        // Once the AI reaches where the player was last seen, it goes back to walking.
-        if (ai.agent.remainingDistance < 0.1)
+        // Once the AI reaches where the player was last seen, it goes back to walking. Arrival
+        // counts only once the path is computed, since remainingDistance is not reliable while the
+        // path is pending.
+        if (ai.agent.remainingDistance < 0.1 && !ai.agent.pathPending)
         {
             return ai.defaultWalkingState;
         }

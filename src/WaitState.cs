@@ -7,17 +7,12 @@ public class WaitState : State
     public float fuckupChance;
     public int minWait;
     public int maxWait;
-    /// <summary>
-    /// waitTime is kept on the shared asset, so AIs using the same WaitState overwrite each other's
-    /// wait time.
-    /// </summary>
-    int waitTime;
 
     public override void StateSetup(AiFsm ai)
     {
         // The upper bound is exclusive: minWait 2 and maxWait 5 give 2, 3 or 4 seconds. minWait
         // must not be greater than maxWait.
-        waitTime = new System.Random().Next(minWait, maxWait);
+        ai.waitTime = new System.Random().Next(minWait, maxWait);
     }
 
     public override State GetNextState(AiFsm ai)
@@ -27,7 +22,7 @@ public class WaitState : State
             return ai.defaultChaseState;
         }
 
-        if (ai.timeInState > waitTime)
+        if (ai.timeInState > ai.waitTime)
         {
             // fuckupChance is a probability from 0 to 1. 0 never sabotages and 1 always does.
             return Random.value < fuckupChance ? (State)fuckupState : ai.defaultWalkingState;

@@ -300,6 +300,14 @@ public class JobTests
         Until(() => mate.state is PatrolState);
         Assert.False(anim.GetBool(spot.anim));
         Assert.True(spot.internalLock || spot is DishesFuckupable d && d.dishCount == 1);
+        // The wait asset is shared: each flatmate keeps its own wait.
+        AiFsm other = Find("Mitbewohner").transform.GetChild(0).GetComponent<AiFsm>();
+        wait.minWait = 1; wait.maxWait = 2;
+        wait.StateSetup(mate);
+        wait.minWait = 10; wait.maxWait = 11;
+        wait.StateSetup(other);
+        mate.timeInState = 1.5f;
+        Assert.IsType<FuckupState>(wait.GetNextState(mate));
     }
 
     [Fact]
