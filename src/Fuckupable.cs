@@ -9,7 +9,7 @@ public abstract class Fuckupable : MonoBehaviour {
     /// <summary>
     /// The name of the animator bool held while working. Null or empty means no animation.
     /// </summary>
-    public new string anim;
+    public string anim;
     public float minDifficulty;
     public float workTime;
     public int likelinessFactor;
