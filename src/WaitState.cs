@@ -25,7 +25,7 @@ public class WaitState : State
         if (ai.timeInState > ai.waitTime)
         {
             // fuckupChance is a probability from 0 to 1. 0 never sabotages and 1 always does.
-            return Random.value < fuckupChance ? (State)fuckupState : ai.defaultWalkingState;
+            return Random.value < fuckupChance ? fuckupState : ai.defaultWalkingState;
         }
         else
         {
