@@ -21,14 +21,14 @@ public class FuckupState : State
         List<Fuckupable> suitable = new List<Fuckupable>();
         for (int i = 0; i < ai.fuckupables.childCount; i++)
         {
-            Fuckupable fuckuppable = ai.fuckupables.GetChild(i).GetComponent<Fuckupable>();
+            Fuckupable fuckupable = ai.fuckupables.GetChild(i).GetComponent<Fuckupable>();
             // inUse only blocks the target when it is lockable.
-            bool isInUse = fuckuppable.lockable && fuckuppable.inUse;
-            if (!isInUse && !fuckuppable.internalLock && fuckuppable.minDifficulty <= ai.player.GetComponentInParent<PlayerController>().GetDifficulty())
+            bool isInUse = fuckupable.lockable && fuckupable.inUse;
+            if (!isInUse && !fuckupable.internalLock && fuckupable.minDifficulty <= ai.player.GetComponentInParent<PlayerController>().GetDifficulty())
             {
-                for (int j = 0; j < fuckuppable.likelinessFactor; j++)
+                for (int j = 0; j < fuckupable.likelinessFactor; j++)
                 {
-                    suitable.Add(fuckuppable);
+                    suitable.Add(fuckupable);
                 }
             }
         }
